@@ -47,16 +47,10 @@ namespace UnityEngine
 			FrameCount++;
 			Now += Step * Time.timeScale;
 			Input.key = key;
-			Event.current = new Event { type = key == KeyCode.None ? EventType.Repaint : EventType.KeyUp, keyCode = key };
-			GUI.typed = typed;
-			GUI.Drawn.Clear();
-			foreach (MonoBehaviour c in Active().Where(c => !c.started))
-			{
-				c.started = true;
-				Call(c, "Start");
-			}
+			StartDue();
 			foreach (MonoBehaviour c in Active())
 				Call(c, "Update");
+			StartDue();
 			foreach (Routine r in Routines.ToList())
 			{
 				if (!r.owner.gameObject.activeInHierarchy)
@@ -64,9 +58,30 @@ namespace UnityEngine
 				else if (Routines.Contains(r) && (r.until > 0 ? Now + 1e-4 >= r.until : FrameCount > r.frame))
 					r.owner.Step(r);
 			}
+			// - OnGUI once for the key or the typed text, as Unity does for each input event, then to repaint
+			if (key != KeyCode.None || typed != "")
+				GUIPass(new Event { type = key == KeyCode.None ? EventType.Repaint : EventType.KeyUp, keyCode = key }, typed);
+			GUIPass(new Event(), "");
+			Input.key = KeyCode.None;
+		}
+
+		static void GUIPass(Event e, string typed)
+		{
+			Event.current = e;
+			GUI.typed = typed;
+			GUI.Drawn.Clear();
 			foreach (MonoBehaviour c in Active())
 				Call(c, "OnGUI");
-			Input.key = KeyCode.None;
+		}
+
+		// - Start before a component's first Update; again after Update for what Update activated
+		static void StartDue()
+		{
+			foreach (MonoBehaviour c in Active().Where(c => !c.started))
+			{
+				c.started = true;
+				Call(c, "Start");
+			}
 		}
 
 		/// <summary>OnMouseDown or OnMouseUp, for an active object with a collider.</summary>
@@ -130,7 +145,8 @@ namespace UnityEngine
 		public GameObject(string name)
 		{
 			this.name = name;
-			transform = AddComponent<Transform>();
+			transform = new Transform { gameObject = this };
+			components.Add(transform);
 			Engine.Objects.Add(this);
 		}
 
@@ -147,6 +163,7 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
 		public void SetActive(bool value)
 		{
