@@ -9,6 +9,7 @@ public class PixieBannerController : MonoBehaviour {
 	public string nameGame = string.Empty;
 	private string urlGame = string.Empty;
 	private string VersionBunner = string.Empty;
+	public string urlList = "https://banners.example/AndroidBannerGames/Inspector";
 
 	void Awake()
 	{
@@ -35,7 +36,7 @@ public class PixieBannerController : MonoBehaviour {
 
 	IEnumerator LoadInstruction()
 	{		
-		WWW wwwLoad = new WWW("https://banners.example/AndroidBannerGames/Inspector");
+		WWW wwwLoad = new WWW(urlList);
 		yield return wwwLoad;
 
 					// Checked again after the download, since Ads may change while the request is

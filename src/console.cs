@@ -183,7 +183,6 @@ public class console : MonoBehaviour
 			if (((Event.current.keyCode)) == KeyCode.BackQuote)
 			{
 				stringToEdit = string.Empty;
-				consoleishidden = false;
 			}
 
 			if ((Event.current.type == EventType.KeyUp) && (Event.current.keyCode == KeyCode.Return))
@@ -325,6 +324,9 @@ public class UserFunction : MonoBehaviour
 {
 	// Use this for initialization
 	void Awake () {
-		
+		console mc_console = GetComponent<console>();
+		mc_console.UFunction.Add(new UFList("speed", (int speed) => MenuCore.myAddress.SetSpeedGame(speed.ToString()), true));
+		mc_console.UFunction.Add(new UFList("language", (string language) => MenuCore.myAddress.SetLanguage(language), true));
+		mc_console.UFunction.Add(new UFList("menu", (string none) => MenuCore.myAddress.OpenMenu()));
 	}
 }
