@@ -12,7 +12,9 @@ public static class Program
 	public static void Main()
 	{
 		Build();
+		Engine.Frame();
 		Run(Console.In);
+		Application.Quit();
 	}
 
 	static readonly List<(GameObject, bool)> startActive = new List<(GameObject, bool)>();
@@ -101,10 +103,9 @@ public static class Program
 			go.SetActive(active);
 	}
 
-	/// <summary>Runs the first frame, then one input a line until the end of input or Application.Quit.</summary>
+	/// <summary>One input a line until the end of input or Application.Quit.</summary>
 	public static void Run(TextReader input)
 	{
-		Engine.Frame();
 		string line;
 		while (!Application.Quitted && (line = input.ReadLine()) != null)
 		{
@@ -118,7 +119,7 @@ public static class Program
 				case "up": Engine.Mouse(target, "OnMouseUp"); Engine.Frame(); break;
 				case "send": target.SendMessage(words[2], words.Length > 3 ? words[3] : null); Engine.Frame(); break;
 				case "wait":
-					for (double t = 0; t < double.Parse(words[1]); t += Engine.Step)
+					for (int n = (int)Math.Round(double.Parse(words[1]) / Engine.Step); n > 0; n--)
 						Engine.Frame();
 					break;
 				case "show": Show(); break;
@@ -126,8 +127,6 @@ public static class Program
 				default: Console.WriteLine("unknown input: " + line); break;
 			}
 		}
-		if (!Application.Quitted)
-			Application.Quit();
 	}
 
 	static string Path(Transform t) => t.parent == null ? t.gameObject.name : Path(t.parent) + "/" + t.gameObject.name;
