@@ -85,8 +85,8 @@ public class MenuCore : MonoBehaviour
 	/// </summary>
 	public void SetLanguage(string language)
 	{
-			// Старый язык записываем в кэш, на случай если нажали не туда, вернуть язык обратно
-		PlayerPrefs.SetString("Language",Language);
+			// Новый язык записываем в настройки, что - бы он остался после перезапуска
+		PlayerPrefs.SetString("Language",language);
 			// обновляем язык
 		Language = language;
 		UpdateLanguage(Language);

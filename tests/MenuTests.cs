@@ -35,6 +35,9 @@ public class MenuTests : GameTest
 		Assert.Equal((1, 1), (Get<tk2dSprite>("Classic").spriteId, Core.IDLanguage));
 		Input("send Main SetLanguage Eng");
 		Assert.Equal((2, 0), (Get<tk2dSprite>("Attack").spriteId, Core.IDLanguage));
+		Input("send Main SetLanguage Rus");
+		Restart();
+		Assert.Equal((1, 1), (Get<tk2dSprite>("Classic").spriteId, Core.IDLanguage));
 	}
 
 	[Fact]
