@@ -127,12 +127,12 @@ public class console : MonoBehaviour
 
 	void Awake()
 	{
+		output = new List<TextConsol>();
 		Application.RegisterLogCallback(HandleLog);
 	}
 
 	void Start()
 	{
-		output = new List<TextConsol>();
 		buffer = new List<string>();
 	}
 

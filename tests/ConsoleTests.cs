@@ -8,13 +8,15 @@ public class ConsoleTests : GameTest
 	[Fact]
 	public void ConsoleOpensListsLogsByTypeAndRunsCommands()
 	{
-		Start();
+		// A log after the console's Awake and before its Start, as from another component's Awake.
+		Start(beforeFirstFrame: () => Debug.Log("before Start"));
 		Input("key BackQuote");
 		Assert.True(Console.consoleishidden);
 		Debug.LogWarning("careful");
 		Input("send Main Nope\ntype speed 2\nkey Return\ntype language Rus\nkey Return\nsend Main OpenSetting\ntype menu\nkey Return");
 		Assert.Equal((2, 1), (Core.SpeedGame, Core.IDLanguage));
 		Assert.True(MenuCore.ActiveMenu);
+		Assert.Contains((Color.white, "before Start"), GUI.Drawn);
 		Assert.Contains((Color.white, "404 Not Found"), GUI.Drawn);
 		Assert.Contains((Color.yellow, "careful"), GUI.Drawn);
 		Assert.Contains((Color.red, "SendMessage Nope has no receiver!"), GUI.Drawn);

@@ -64,13 +64,14 @@ public abstract class GameTest
 	}
 
 	/// <summary>A start of the game, as Main does it; the statics start afresh as in a new process.</summary>
-	protected static void Start(string lang = "en_US.UTF-8")
+	protected static void Start(string lang = "en_US.UTF-8", Action beforeFirstFrame = null)
 	{
 		MenuCore.ActiveMenu = true;
 		WindowBanner.GamePlay = false;
 		typeof(CacheBanner).GetField("UpdateBanner", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		Environment.SetEnvironmentVariable("LANG", lang);
 		Program.Build();
+		beforeFirstFrame?.Invoke();
 		Engine.Frame();
 	}
 
