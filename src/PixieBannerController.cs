@@ -20,13 +20,17 @@ public class PixieBannerController : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Ads == 1 turns banners off. DeleteAll wipes every key, including ones unrelated to
-		// banners, so Ads is written back.
+		// banners, so Ads, Language and SpeedGame are written back.
 		if (PlayerPrefs.GetInt("Ads",0) == 1)
 		{
 			if (PlayerPrefs.HasKey("NumberBanner"))
 			{
+				string language = PlayerPrefs.GetString("Language");
+				int speedGame = PlayerPrefs.GetInt("SpeedGame",3);
 				PlayerPrefs.DeleteAll();
 				PlayerPrefs.SetInt("Ads", 1);
+				PlayerPrefs.SetString("Language", language);
+				PlayerPrefs.SetInt("SpeedGame", speedGame);
 				PlayerPrefs.Save();
 			}
 			return;
