@@ -56,9 +56,9 @@ public class CacheBanner {
 		
 		// The Base64 PNG is stored as two halves. For length 11, Texture1 gets the first 5 chars
 		// and Texture2 the last 6.
-		string strasstr = Convert.ToBase64String(textur.EncodeToPNG());
-		PlayerPrefs.SetString("Texture1_" + idBanner.ToString(),strasstr.Remove(strasstr.Length/2));
-		PlayerPrefs.SetString("Texture2_" + idBanner.ToString(),strasstr.Remove(0,strasstr.Length/2));
+		string base64 = Convert.ToBase64String(textur.EncodeToPNG());
+		PlayerPrefs.SetString("Texture1_" + idBanner.ToString(),base64.Remove(base64.Length/2));
+		PlayerPrefs.SetString("Texture2_" + idBanner.ToString(),base64.Remove(0,base64.Length/2));
 	}
 	/// <summary>
 	/// Decodes into the shared texture that WindowBanner.Start assigns. A result under 100 px wide
@@ -66,8 +66,8 @@ public class CacheBanner {
 	/// </summary>
 	public static Texture2D GetCacheBanner()
 	{
-		string strasstr = PlayerPrefs.GetString("Texture1_" + idBanner.ToString()) + PlayerPrefs.GetString("Texture2_" + idBanner.ToString());
-		texture.LoadImage(Convert.FromBase64String(strasstr));
+		string base64 = PlayerPrefs.GetString("Texture1_" + idBanner.ToString()) + PlayerPrefs.GetString("Texture2_" + idBanner.ToString());
+		texture.LoadImage(Convert.FromBase64String(base64));
 		if (texture.width < 100 )
 		{
 			return null;
