@@ -107,8 +107,8 @@ public class WindowBanner : MonoBehaviour {
 				{
 					// This equals Screen.width / width. For a 1280 banner on an 800 screen it
 					// gives 0.625. It only ever scales down.
-					float delenie = 1 - (BannerSize.width - (float)(Screen.width)) * (1 /(float) BannerSize.width);
-					transform.localScale = new Vector3(delenie,delenie,1);
+					float scale = 1 - (BannerSize.width - Screen.width) * (1 / BannerSize.width);
+					transform.localScale = new Vector3(scale,scale,1);
 				}
 				// If the close button would stick out past the right screen edge, it moves half
 				// its size left and up.
