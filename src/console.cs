@@ -15,25 +15,25 @@ public class TextConsol
 	};
 
 	public string text;
-	public Type TypeTeam;
+	public Type EntryType;
 	public Color color;
 	public TextConsol(string t, Type tp)
 	{
 		text = t;
-		TypeTeam = tp;
-		if (TypeTeam == Type.Warning)
+		EntryType = tp;
+		if (EntryType == Type.Warning)
 		{
 			color = Color.yellow;
 		}
-		else if (TypeTeam == Type.Error)
+		else if (EntryType == Type.Error)
 		{
 			color = Color.red;
 		}
-		else if (TypeTeam == Type.Log)
+		else if (EntryType == Type.Log)
 		{
 			color = Color.white;
 		}
-		else if (TypeTeam == Type.doing)
+		else if (EntryType == Type.doing)
 		{
 			color = Color.green;
 		}
@@ -69,9 +69,9 @@ public class UFList{
 	}
 
 	/// <summary>
-	/// Returns whether Text equals the command name; nothing is removed.
+	/// Returns whether Text equals the command name.
 	/// </summary>
-	public bool Remove(string Text)
+	public bool Matches(string Text)
 	{
 		if (TextAction == Text)
 		{
@@ -79,7 +79,7 @@ public class UFList{
 		}
 		return false;
 	}
-	public bool RemoveArgumentEnabled()
+	public bool IsArgumentEnabled()
 	{
 		return ArgumentEnabled;
 	}
@@ -180,7 +180,7 @@ public class console : MonoBehaviour
 			
 
 			// Clears the field so the toggle key typed into it does not remain.
-			if (((Event.current.keyCode)) == KeyCode.BackQuote)
+			if (Event.current.keyCode == KeyCode.BackQuote)
 			{
 				stringToEdit = string.Empty;
 			}
@@ -264,7 +264,7 @@ public class console : MonoBehaviour
 
 		// The first command whose name matches handles the input; no match is an error.
 		foreach (UFList item in UFunction) {
-			if (item.Remove(NewTextlist[0]))
+			if (item.Matches(NewTextlist[0]))
 			{
 						if (item.StartMethod (NewTextlist [1])) {
 								output.Add (new TextConsol (text, TextConsol.Type.doing));
